@@ -595,8 +595,7 @@ public class StoryManager : MonoBehaviour
                 ShowNextScreen();
             }
         }
-
-        if (perso == 2)
+        else if (perso == 2)
         {
             if (idx == 0)
             {
@@ -743,8 +742,7 @@ public class StoryManager : MonoBehaviour
                 ShowNextScreen();
             }
         }
-
-        if (perso == 3)
+        else if (perso == 3)
         {
             if (idx == 0)
             {

@@ -12,6 +12,11 @@ using UnityEngine.UI;
 public static class Player
 {
     /// <summary>
+    /// Below this alpha a player sees nothing: the game's fade-outs stop just above 0.
+    /// </summary>
+    private const float Visible = 0.05f;
+
+    /// <summary>
     /// Runs one command and returns what it prints: the screen after a wait, or why a command did
     /// nothing.
     /// </summary>
@@ -85,14 +90,14 @@ public static class Player
         StringBuilder screen = new StringBuilder("== scene " + SceneManager.GetActiveScene().buildIndex + "\n");
         foreach (TextMeshProUGUI text in shown.Select(o => o.GetComponent<TextMeshProUGUI>()))
         {
-            if (text != null && text.color.a > 0 && text.text != "" && text.transform.parent?.GetComponent<Button>() == null)
+            if (text != null && text.color.a >= Visible && text.text != "" && text.transform.parent?.GetComponent<Button>() == null)
             {
                 screen.Append("text: " + text.text.Replace("\n", "\n      ") + "\n");
             }
         }
         foreach (Image image in shown.Select(o => o.GetComponent<Image>()))
         {
-            if (image != null && image.color.a > 0 && image.sprite != null)
+            if (image != null && image.color.a >= Visible && image.sprite != null)
             {
                 screen.Append("image " + image.gameObject.name + ": " + image.sprite.name + "\n");
             }

@@ -88,6 +88,18 @@ public abstract class Play
         Infos.GetInstance().astrologyQui = new AstrologyInfos { sun = master[0], moon = master[1], first_house = master[2], chinese_sign = "Rabbit" };
     }
 
+    /// <summary>
+    /// From the duel's start to its attack menu, the first creatures sent.
+    /// </summary>
+    protected static string ToTheDuelMenu()
+    {
+        Load(3, 3);
+        Next(3);
+        string sent = Next(3);
+        Next(2);
+        return sent;
+    }
+
     protected static T Manager<T>() where T : class
     {
         return SceneManager.GetActiveScene().GetRootGameObjects().Select(o => o.GetComponent<T>()).First(c => c != null);

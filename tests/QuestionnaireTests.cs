@@ -34,4 +34,33 @@ public class QuestionnaireTests : Play
         string screen = Run("type dayInputField " + day, "type monthInputField " + month, "type yearInputField " + year, "wait 0.1");
         Assert.Equal(accepted, screen.Contains("button nextBt [Suivant]\n"));
     }
+
+    [Fact]
+    public void TheProfileShowsTheSignsThatTheServiceComputed()
+    {
+        Questionnaire("Lune", "14/07/1990", "Lausanne", "CH", "08:30");
+        Next(9);
+        string profile = Next(3);
+        Assert.Contains("Lune, voici ton profil céleste:", profile);
+        Assert.Contains(" - Signe solaire: Cancer", profile);
+        Assert.Contains(" - Signe lunaire:Bélier", profile);
+        Assert.Contains(" - Ascendant:Lion", profile);
+        AstrologyInfos player = Infos.GetInstance().astrologyInfos;
+        AstrologyInfos master = Infos.GetInstance().astrologyQui;
+        Assert.Equal(("Can", "Ari", "Leo", "Horse"), (player.sun, player.moon, player.first_house, player.chinese_sign));
+        Assert.Equal(("Cap", "Sco", "Pis", "Rabbit"), (master.sun, master.moon, master.first_house, master.chinese_sign));
+        Next(3);
+        Assert.Contains("== scene 1", Next(3));
+    }
+
+    [Fact]
+    public void AnUnknownCityKeepsTheProfileInfosHeld()
+    {
+        AstrologyInfos held = new AstrologyInfos { sun = "Leo", moon = "Vir", first_house = "Lib", chinese_sign = "Dog" };
+        Infos.GetInstance().astrologyInfos = held;
+        Questionnaire("Lune", "14/07/1990", "Atlantis", "GR", "08:30");
+        Next(9);
+        Assert.Contains(" - Signe solaire: Lion", Next(3));
+        Assert.Same(held, Infos.GetInstance().astrologyInfos);
+    }
 }

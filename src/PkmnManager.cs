@@ -692,7 +692,7 @@ public class PkmnManager : MonoBehaviour
                     oldOnes = new List<GameObject>();
                     if (pkmnNbQui == 2)
                     {
-                        phase = 3;
+                        phase = 4;
                         state = 0;
 
                         interactionOk = true;

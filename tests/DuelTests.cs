@@ -92,4 +92,22 @@ public class DuelTests : Play
         Assert.Contains("quel sera ton point de départ?", place);
         Assert.DoesNotContain("idkBt", place);
     }
+
+    [Fact]
+    public void AWonDuelEndsOnTheWinnersDialogue()
+    {
+        UserInfos former = Infos.GetInstance().userInfos;
+        ToTheDuelMenu();
+        string screen = Run("wait 0");
+        for (int turn = 0; turn < 60 && !screen.Contains("Félicitations"); turn++)
+        {
+            screen = screen.Contains("button atk3Bt") ? Attack("atk3Bt", "A", "B", "A", "B", "A", "B", "A", "B", "A", "B") : Next(8);
+        }
+        Assert.Contains("text: Félicitations, Lune.", screen);
+        Next(3);
+        Next(3);
+        Assert.Contains("== scene 0", Next(3));
+        Assert.True(Infos.GetInstance().reincarnation);
+        Assert.Same(former, Infos.GetInstance().userQui);
+    }
 }

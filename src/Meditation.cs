@@ -267,9 +267,8 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Ce n'est pas un problème. Chacun à son rythme. Recommençons", 960, 540, normalSize);
-            // Resetting after the add drops the reaction caption from tracking, so the next
-            // fade-out will not remove it from the screen.
-            oldOnes = new List<GameObject>();
+            // The reaction caption stays tracked, so the first caption of the replayed breathing
+            // part fades it out.
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -285,7 +284,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Aah, ce n'est pas un problème. Chacun à son rythme. Recommençons", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -298,7 +296,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Ce n'est pas un problème. Eeeh, chacun son rythme. Allez. On y retourne.", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -311,7 +308,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Sérieux? Ok, euh, bon euh, alors euh....", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -324,7 +320,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Encore? Arrrgh", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -337,7 +332,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Urgh. Et dire que j'étais supposé avoir un weekend chill, et là on me fait enregistrer la même cassette en boucle, hein? Bon, je recommence.", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }
@@ -350,7 +344,6 @@ public class Meditation : MonoBehaviour
             yield return FadeOutAndDestroyOldOnes();
             oldOnes = new List<GameObject>();
             yield return AddTextAndFadeIn("Non, là, t'abuses", 960, 540, normalSize);
-            oldOnes = new List<GameObject>();
             while (audioSource.isPlaying) {
                 yield return new WaitForSeconds(0.1f);
             }

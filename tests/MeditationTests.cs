@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 public class MeditationTests : Play
@@ -13,10 +14,27 @@ public class MeditationTests : Play
         Assert.Contains("button yesBt [Oui]", buttons);
 
         string reaction = Run("click noBt", "wait 4");
-        Assert.Contains("text: Ce n'est pas un problème. Chacun à son rythme. Recommençons", reaction);
+        Assert.Equal(new[] { "text: Ce n'est pas un problème. Chacun à son rythme. Recommençons" }, Texts(reaction));
         Assert.DoesNotContain("button", reaction);
-        Assert.Contains("button yesBt [Oui]", Run("wait 160"));
+        Assert.Equal(new[] { "text: Nous allons maintenant faire un exercice de respiration. " }, Texts(Run("wait 6")));
+        Assert.Contains("button yesBt [Oui]", Run("wait 150"));
 
         Assert.Contains("== scene 2", Run("click yesBt", "wait 0.1"));
+    }
+
+    [Fact]
+    public void EachNoHasItsReactionAndTheLastRepeatsFromTheSeventh()
+    {
+        Load(1, 365);
+        List<string> reactions = new List<string>();
+        for (int no = 1; no <= 8; no++)
+        {
+            reactions.AddRange(Texts(Run("click noBt", "wait 4")));
+            Run("wait 156");
+        }
+        Assert.Equal(8, reactions.Count);
+        Assert.Equal(7, new HashSet<string>(reactions).Count);
+        Assert.Equal("text: Non, là, t'abuses", reactions[6]);
+        Assert.Equal(reactions[6], reactions[7]);
     }
 }

@@ -50,8 +50,6 @@ namespace UnityEngine
         internal static double elapsed;
 
         public static float deltaTime { get; internal set; }
-
-        public static float time => (float)elapsed;
     }
 
     /// <summary>

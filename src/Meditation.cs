@@ -37,6 +37,9 @@ public class Meditation : MonoBehaviour
     /// press on it stays at 8, so audioClips must hold at least nine clips.
     /// </summary>
     public void NoBtPressed() {
+        // Turned off until the buttons fade in again, so a second press during the wait starts
+        // no second clip.
+        noBt.interactable = false;
         nbNo++;
         StartCoroutine(
             LaunchAudioClip(System.Math.Min(1 + nbNo, 8))
@@ -76,6 +79,7 @@ public class Meditation : MonoBehaviour
     /// </summary>
     private IEnumerator ButtonFadeIn(Button button) {
         button.gameObject.SetActive(true);
+        button.interactable = true;
         for (float crtTime = 0; crtTime < fadeTime; crtTime += 0.01f) {
             button.GetComponentInChildren<TextMeshProUGUI>().color = new Color(color.r, color.g, color.b, crtTime / fadeTime);
             yield return new WaitForSeconds(0.01f);

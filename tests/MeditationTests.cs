@@ -13,7 +13,9 @@ public class MeditationTests : Play
         Assert.Contains("button noBt [Non]", buttons);
         Assert.Contains("button yesBt [Oui]", buttons);
 
-        string reaction = Run("click noBt", "wait 4");
+        Run("click noBt");
+        Player.Run("click noBt");
+        string reaction = Run("wait 4");
         Assert.Equal(new[] { "text: Ce n'est pas un problème. Chacun à son rythme. Recommençons" }, Texts(reaction));
         Assert.DoesNotContain("button", reaction);
         Assert.Equal(new[] { "text: Nous allons maintenant faire un exercice de respiration. " }, Texts(Run("wait 6")));

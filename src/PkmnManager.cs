@@ -758,7 +758,7 @@ public class PkmnManager : MonoBehaviour
                     yield return FadeInImage(playerDmgImg);
                     yield return new WaitForSeconds(dmgTime);
                     yield return FadeOutImage(playerDmgImg);
-                    int dmg = quiChoosedAttack == 1 ? 10 : 20;
+                    int dmg = quiChoosedAttack == 2 ? 10 : 20;
                     // Opponent damage uses only the type multiplier and has no challenge scaling.
                     dmg = (int)(dmg * getSensibility(pkmns[crtQuiPkmn].type, pkmns[crtPlayerPkmn].type));
                     crtPlayerPV = Math.Max(0, crtPlayerPV - dmg);

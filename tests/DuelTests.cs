@@ -50,7 +50,10 @@ public class DuelTests : Play
 
         SetField(manager, "crtPlayerPV", 50);
         Assert.Contains("text: 70 / 100", Attack("breathBt"));
+        // The master's second attack: 10, halved by Feu against Eau.
+        SetField(manager, "quiChoosedAttack", 2);
         ToTheMenu();
+        Assert.Equal(65, Field(manager, "crtPlayerPV"));
         SetField(manager, "crtPlayerPV", 90);
         Assert.Contains("text: 100 / 100", Attack("breathBt"));
     }

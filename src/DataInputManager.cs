@@ -160,6 +160,7 @@ public class DataInputManager : MonoBehaviour
     public void IdkButtonClicked()
     {
         nextBt.interactable = false;
+        idkBt.interactable = false;
 
         StartCoroutine(ShowScreen(++crtIdx));
     }
@@ -208,6 +209,7 @@ public class DataInputManager : MonoBehaviour
     private IEnumerator ButtonFadeIn(Button button)
     {
         button.gameObject.SetActive(true);
+        button.interactable = true;
 
         for (float crtTime = 0; crtTime < fadeTime; crtTime += 0.01f)
         {

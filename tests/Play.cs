@@ -69,7 +69,10 @@ public abstract class Play
         }
         if (idkPlace)
         {
-            Run("click idkBt", "wait 4");
+            // A double click moves on once.
+            Run("click idkBt");
+            Player.Run("click idkBt");
+            Run("wait 4");
         }
         Run("type cityInputField " + city, "type countryInputField " + country, "wait 0.1");
         Next(2);

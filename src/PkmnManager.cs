@@ -259,6 +259,12 @@ public class PkmnManager : MonoBehaviour
                 // `qteValue`.
                 if (Input.GetKeyDown(currentQTEList[currentQTEIdx]))
                 {
+                    // The expected key pressed before its element has spawned is not counted.
+                    if (qteInstanciedElems.Count == 0)
+                    {
+                        return;
+                    }
+
                     //Detruire le plus bas et le supprimer
                     Destroy(qteInstanciedElems[0]);
                     // The lowest element is always at index 0 because elements are added in spawn

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class DuelTests : Play
@@ -40,7 +42,15 @@ public class DuelTests : Play
         Assert.Contains("image playerImg: pkmnsBack 0", sent);
         PkmnManager manager = Manager<PkmnManager>();
 
-        Attack("atk2Bt", "B", "B", "B", "B", "B", "B", "B", "B", "B", "B");
+        // A key pressed before the first element has spawned is not counted, and throws nothing.
+        TextWriter stderr = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        Run("click atk2Bt", "key B");
+        Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
+        Run("wait 2.05");
+        Run("key B", "key B", "key B", "key B", "key B", "key B", "key B", "key B", "key B", "key B", "wait 4");
         Assert.Equal(80, Field(manager, "crtQuiPV"));
         ToTheMenu();
         int before = Field(manager, "crtQuiPV");

@@ -664,7 +664,7 @@ public class PkmnManager : MonoBehaviour
                 else
                 {
                     yield return AddTextAndFadeIn("Ton " + pkmns[crtPlayerPkmn].name + " utilise"
-                        + " l'attaque " + (playerChoosedAttack == 1 ? pkmns[crtPlayerPkmn].atk2_name : pkmns[crtPlayerPkmn].atk3_name  + "!"));
+                        + " l'attaque " + (playerChoosedAttack == 1 ? pkmns[crtPlayerPkmn].atk2_name : pkmns[crtPlayerPkmn].atk3_name) + "!");
                     quiDmgImg.sprite = atkSprites[indexForDmgSprite(pkmns[crtPlayerPkmn].type, playerChoosedAttack == 2)];
                     yield return FadeInImage(quiDmgImg);
                     yield return new WaitForSeconds(dmgTime);
@@ -758,8 +758,8 @@ public class PkmnManager : MonoBehaviour
                 else
                 {
                     yield return AddTextAndFadeIn("Le " + pkmns[crtQuiPkmn].name + " adverse utilise"
-                        + " l'attaque " + (quiChoosedAttack == 2 ? pkmns[crtQuiPkmn].atk2_name : pkmns[crtQuiPkmn].atk3_name
-                        + "!"));
+                        + " l'attaque " + (quiChoosedAttack == 2 ? pkmns[crtQuiPkmn].atk2_name : pkmns[crtQuiPkmn].atk3_name)
+                        + "!");
                     playerDmgImg.sprite = atkSprites[indexForDmgSprite(pkmns[crtQuiPkmn].type, quiChoosedAttack == 2)];
                     yield return FadeInImage(playerDmgImg);
                     yield return new WaitForSeconds(dmgTime);

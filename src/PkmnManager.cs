@@ -665,7 +665,7 @@ public class PkmnManager : MonoBehaviour
                 {
                     yield return AddTextAndFadeIn("Ton " + pkmns[crtPlayerPkmn].name + " utilise"
                         + " l'attaque " + (playerChoosedAttack == 1 ? pkmns[crtPlayerPkmn].atk2_name : pkmns[crtPlayerPkmn].atk3_name) + "!");
-                    quiDmgImg.sprite = atkSprites[indexForDmgSprite(pkmns[crtPlayerPkmn].type, playerChoosedAttack == 2)];
+                    quiDmgImg.sprite = atkSprites[indexForDmgSprite(pkmns[crtPlayerPkmn].type, playerChoosedAttack == 1)];
                     yield return FadeInImage(quiDmgImg);
                     yield return new WaitForSeconds(dmgTime);
                     yield return FadeOutImage(quiDmgImg);

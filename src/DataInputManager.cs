@@ -203,6 +203,8 @@ public class DataInputManager : MonoBehaviour
             yield return new WaitForSeconds(0.01f);
         }
 
+        inputField.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 1);
+
         oldOnes.Add(inputField.gameObject);
     }
 
@@ -216,6 +218,8 @@ public class DataInputManager : MonoBehaviour
             button.GetComponentInChildren<TextMeshProUGUI>().color = new Color(color.r, color.g, color.b, crtTime / fadeTime);
             yield return new WaitForSeconds(0.01f);
         }
+
+        button.GetComponentInChildren<TextMeshProUGUI>().color = new Color(color.r, color.g, color.b, 1);
 
         oldOnes.Add(button.gameObject);
     }

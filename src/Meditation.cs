@@ -75,7 +75,7 @@ public class Meditation : MonoBehaviour
 
     /// <summary>
     /// Only the label text is faded; the button graphic itself shows at full opacity as soon as it
-    /// is activated. Alpha never reaches exactly 1 here, the last step is just under it.
+    /// is activated.
     /// </summary>
     private IEnumerator ButtonFadeIn(Button button) {
         button.gameObject.SetActive(true);
@@ -84,6 +84,7 @@ public class Meditation : MonoBehaviour
             button.GetComponentInChildren<TextMeshProUGUI>().color = new Color(color.r, color.g, color.b, crtTime / fadeTime);
             yield return new WaitForSeconds(0.01f);
         }
+        button.GetComponentInChildren<TextMeshProUGUI>().color = new Color(color.r, color.g, color.b, 1);
         oldOnes.Add(button.gameObject);
     }
 

@@ -197,9 +197,11 @@ public class StoryManager : MonoBehaviour
     /// </summary>
     IEnumerator FadeOutImage(Image image)
     {
+        // Starts from the current opacity, so an image that is already hidden stays hidden.
+        float alpha = image.color.a;
         for (float crtTime = 0; crtTime < fadeTime;)
         {
-            image.color = new Color(1, 1, 1, (fadeTime - crtTime) / fadeTime);
+            image.color = new Color(1, 1, 1, alpha * (fadeTime - crtTime) / fadeTime);
 
             yield return new WaitForSeconds(0.01F);
 

@@ -167,12 +167,12 @@ public class DataInputManager : MonoBehaviour
 
     private IEnumerator AddTextAndFadeIn(string text, float width, float height, float fontSize)
     {
-        Transform transform = Instantiate(textPrefab, canvas);
-        transform.localPosition = new Vector3(0, y);
-        transform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
-        transform.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
+        Transform clone = Instantiate(textPrefab, canvas);
+        clone.localPosition = new Vector3(0, y);
+        clone.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+        clone.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 
-        TextMeshProUGUI tmp = transform.GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI tmp = clone.GetComponent<TextMeshProUGUI>();
         tmp.text = text;
         tmp.fontSize = fontSize;
 

@@ -292,8 +292,7 @@ public class DataInputManager : MonoBehaviour
                     Debug.LogError(": HTTP Error: " + webRequest.error);
                     break;
                 case UnityWebRequest.Result.Success:
-                    AstrologyInfos astrologyInfos = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
-                    Infos.GetInstance().astrologyInfos = astrologyInfos;
+                    Infos.GetInstance().astrologyInfos = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
                     break;
             }
         }
@@ -314,8 +313,7 @@ public class DataInputManager : MonoBehaviour
                     Debug.LogError(": HTTP Error: " + webRequest.error);
                     break;
                 case UnityWebRequest.Result.Success:
-                    AstrologyInfos astrologyInfos = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
-                    Infos.GetInstance().astrologyQui = astrologyInfos;
+                    Infos.GetInstance().astrologyQui = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
                     break;
             }
         }

@@ -130,8 +130,7 @@ public class Meditation : MonoBehaviour
                     Debug.LogError(": HTTP Error: " + webRequest.error);
                     break;
                 case UnityWebRequest.Result.Success:
-                    AstrologyInfos res = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
-                    Infos.GetInstance().astrologyInfos = res;
+                    Infos.GetInstance().astrologyInfos = JsonUtility.FromJson<AstrologyInfos>(webRequest.downloadHandler.text);
                     break;
             }
         }
@@ -189,8 +188,7 @@ public class Meditation : MonoBehaviour
                 // Picks every caption whose time falls in (oldPos, newPos]. Each key is matched in
                 // exactly one 0.1 s poll, so a caption is never shown twice. Several keys in one
                 // window are shown one after another, each fading the previous out.
-                var sentence = sentences.Where(x => x.Key <= newPos && x.Key > oldPos);
-                foreach (KeyValuePair<float,string> data in sentence) {
+                foreach (KeyValuePair<float,string> data in sentences.Where(x => x.Key <= newPos && x.Key > oldPos)) {
                     // The fades run while audio keeps playing, so captions can lag the clip by a
                     // few tenths of a second each.
                     yield return FadeOutAndDestroyOldOnes();
@@ -249,8 +247,7 @@ public class Meditation : MonoBehaviour
             }
             while (audioSource.isPlaying) {
                 float newPos = audioSource.time ;
-                var sentence = sentences.Where(x => x.Key <= newPos && x.Key > oldPos);
-                foreach (KeyValuePair<float,string> data in sentence) {
+                foreach (KeyValuePair<float,string> data in sentences.Where(x => x.Key <= newPos && x.Key > oldPos)) {
                     yield return FadeOutAndDestroyOldOnes();
                     oldOnes = new List<GameObject>();
                     yield return AddTextAndFadeIn(data.Value, 960, 540, normalSize);

@@ -451,7 +451,7 @@ public class PkmnManager : MonoBehaviour
             GameObject elem = Instantiate(qte_elem_prefab, qte_instances_panel);
 
             Image img = elem.GetComponent<Image>();
-            Sprite sprite = currentQTEList[instanciateIdx] switch
+            img.sprite = currentQTEList[instanciateIdx] switch
             {
                 KeyCode.A => qte_sprites[0],
                 KeyCode.B => qte_sprites[1],
@@ -459,10 +459,9 @@ public class PkmnManager : MonoBehaviour
                 KeyCode.DownArrow => qte_sprites[3],
                 KeyCode.LeftArrow => qte_sprites[4],
                 KeyCode.RightArrow => qte_sprites[5],
-                _ => elem.GetComponent<Image>().sprite,
+                _ => img.sprite,
             };
 
-            img.sprite = sprite;
             // Trempette elements drop from a random x in [-350, 350). Otherwise A falls on the
             // left lane (-100) and every other key on the right lane (100).
             elem.transform.localPosition = trempetteQte ? new Vector2(r.Next(-350, 350), 450.0f) : new Vector2(currentQTEList[instanciateIdx] == KeyCode.A ? -100 : 100, 450.0f);
